@@ -38,6 +38,28 @@ namespace VNDBUtils
             }
             return oRslt;
         }
+        private MqDbTools_Interop.CMqField GetMqField(string sFieldName, TableRelationshipType iRelationShipType)
+        {
+            foreach (MqDbTools_Interop.CMqField oMqFld in this.m_mqFieldCol)
+            {
+                if (oMqFld.FieldName == sFieldName && (TableRelationshipType)oMqFld.RelationShipType == iRelationShipType)
+                {
+                    return oMqFld;
+                }
+            }
+            return null;
+        }
+        internal MqDbTools_Interop.CMqField GetFieldByGID(string sGID)
+        {
+            foreach (MqDbTools_Interop.CMqField oMqFld in this.m_mqFieldCol)
+            {
+                if (oMqFld.GID == sGID)
+                {
+                    return oMqFld;
+                }
+            }
+            return null;
+        }
         #endregion
     }
 }

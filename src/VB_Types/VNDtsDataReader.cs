@@ -64,6 +64,7 @@ namespace VNDBUtils
                     if (sColName != null)
                     {
                         oRow[sColName] = value;
+                        bRslt = true;
                     }
                 }
                 return bRslt;
@@ -73,6 +74,17 @@ namespace VNDBUtils
                 MqEventLog.LogError(ex);
                 return false;
             }
+        }
+        private string GetRowColumnName(int iFldID)
+        {
+            foreach (MqSQL_Interop.CMqSQLField oSQLFld in m_oSQLFlds)
+            {
+                if (oSQLFld.FieldID == iFldID)
+                {
+                    return oSQLFld.ColumnName;
+                }
+            }
+            return null;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Data.Common;
 using System.IO;
 using MqDBTools404;
 using Xunit;
@@ -16,16 +17,21 @@ namespace VNDBUtils.Tests
 
         public ScriptedDatabase()
         {
-            var sDBFolder = Path.Combine(sFolder, sDatabase);
-            Directory.CreateDirectory(Path.Combine(sDBFolder, "Schema"));
-            Directory.CreateDirectory(Path.Combine(sDBFolder, "Data"));
-            File.WriteAllText(Path.Combine(sDBFolder, "DBInfo.ini"), "[DBInfo]\nName=" + sDatabase + "\n");
-            File.WriteAllText(Path.Combine(sDBFolder, "Schema", "Colour.sql"), "CREATE TABLE [dbo].[Colour] ([ID] int PRIMARY KEY, [Name] varchar(20));\n");
-            File.WriteAllText(Path.Combine(sDBFolder, "Data", "Colour.sql"), "INSERT [dbo].[Colour] ([ID], [Name]) VALUES (1, 'Red');\n"
+            WriteScripts(sFolder, sDatabase, "INSERT [dbo].[Colour] ([ID], [Name]) VALUES (1, 'Red');\n"
                 + "INSERT [dbo].[Colour] ([ID], [Name]) VALUES (2, 'Gre''en');\nINSERT [dbo].[Colour] ([ID], [Name]) VALUES (3, 'Blue');\n");
             bCreated = new VNDBScripter().CreateDBsFromFolder(sFolder, sSQLServer);
             oDataStore = new VNDataStore(new CMqDataStore("Test", MqGeneralProviderType.SQLServer, "Provider=SQLOLEDB;Data Source=" + sSQLServer
                 + ";Initial Catalog=" + sDatabase + ";User ID=app_user;Password=<password>"));
+        }
+
+        public static void WriteScripts(string sParentFolder, string sDatabase, string sData)
+        {
+            var sDBFolder = Path.Combine(sParentFolder, sDatabase);
+            Directory.CreateDirectory(Path.Combine(sDBFolder, "Schema"));
+            Directory.CreateDirectory(Path.Combine(sDBFolder, "Data"));
+            File.WriteAllText(Path.Combine(sDBFolder, "DBInfo.ini"), "[DBInfo]\nName=" + sDatabase + "\n");
+            File.WriteAllText(Path.Combine(sDBFolder, "Schema", "Colour.sql"), "CREATE TABLE [dbo].[Colour] ([ID] int PRIMARY KEY, [Name] varchar(20));\n");
+            File.WriteAllText(Path.Combine(sDBFolder, "Data", "Colour.sql"), sData);
         }
 
         public void Dispose()
@@ -58,6 +64,23 @@ namespace VNDBUtils.Tests
         }
 
         [Fact]
+        public void CreateDBsFromFolder_GivesFalseWhenAnEarlierStatementFailsAndTheLastSucceeds()
+        {
+            var sFailFolder = Path.Combine(m_oDB.sFolder, "EarlyFailure");
+            var sFailDatabase = m_oDB.sDatabase + "_f";
+            ScriptedDatabase.WriteScripts(sFailFolder, sFailDatabase, "INSERT [dbo].[NoSuchTable] ([ID]) VALUES (1);\n"
+                + "INSERT [dbo].[Colour] ([ID], [Name]) VALUES (1, 'Red');\n");
+            try
+            {
+                Assert.False(new VNDBScripter().CreateDBsFromFolder(sFailFolder, ScriptedDatabase.sSQLServer));
+            }
+            finally
+            {
+                m_oDB.oDataStore.ExecuteScalar("DROP DATABASE IF EXISTS [" + sFailDatabase + "]");
+            }
+        }
+
+        [Fact]
         public void VNDataStore_RunsQueriesOnTheDatabase()
         {
             var oDataStore = m_oDB.oDataStore;
@@ -69,9 +92,10 @@ namespace VNDBUtils.Tests
         }
 
         [Fact]
-        public void VNDataStore_ExecuteQuery_GivesNoTableWhenTheServerRefusesTheStatement()
+        public void VNDataStore_ExecuteQueryAndExecuteScalarList_ThrowTheServersErrorWhenItRefusesTheStatement()
         {
-            Assert.Empty(m_oDB.oDataStore.ExecuteQuery("SELECT * FROM [NoSuchTable]").Tables);
+            Assert.ThrowsAny<DbException>(() => m_oDB.oDataStore.ExecuteQuery("SELECT * FROM [NoSuchTable]"));
+            Assert.ThrowsAny<DbException>(() => m_oDB.oDataStore.ExecuteScalarList("SELECT [Name] FROM [NoSuchTable]", ",", "'"));
         }
     }
 }

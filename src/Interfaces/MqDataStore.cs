@@ -52,6 +52,7 @@ namespace VNDBUtils
             {
                 MqEventLog.LogError("Error executing query: [" + SQLQuery + "] on " + MQDataStore.DataStoreName);
                 MqEventLog.LogError(ex);
+                throw;
             }
             finally
             {

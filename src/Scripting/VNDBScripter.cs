@@ -144,13 +144,13 @@ namespace VNDBUtils
                                 {
                                     sSQL = sSQLFileContents.Substring(iStart - 1);
                                 }
-                                bRslt = ExecuteSQL(sSQL, oSQLSvr);
+                                bRslt &= ExecuteSQL(sSQL, oSQLSvr);
                                 iStart = iEnd;
                             }
                         }
                         else
                         {
-                            bRslt = ExecuteSQL(sSQLFileContents, oSQLSvr);
+                            bRslt &= ExecuteSQL(sSQLFileContents, oSQLSvr);
                         }
                     }
                 }

@@ -20,21 +20,21 @@ namespace VNDBUtils
         #region Methods
         public Field GetField(string sFieldName, TableRelationshipType iRelationShipType)
         {
-            MqDbTools_Interop.CMqField oMgFld = this.GetMqField(sFieldName, iRelationShipType);
+            MqDbTools_Interop.CMqField oMqFld = this.GetMqField(sFieldName, iRelationShipType);
             Field oRslt = null;
-            if (oMgFld != null)
+            if (oMqFld != null)
             {
-                oRslt = new Field(oMgFld);
+                oRslt = new Field(oMqFld);
             }
             return oRslt;
         }
         public Field GetField(string sGID)
         {
-            MqDbTools_Interop.CMqField oMgFld = this.GetFieldByGID(sGID);
+            MqDbTools_Interop.CMqField oMqFld = this.GetFieldByGID(sGID);
             Field oRslt = null;
-            if (oMgFld != null)
+            if (oMqFld != null)
             {
-                oRslt = new Field(oMgFld);
+                oRslt = new Field(oMqFld);
             }
             return oRslt;
         }

@@ -45,7 +45,7 @@ namespace VNDBUtils
                     var sPassword = CEN_PASSWORD();
                     if (sDatabase != "")
                     {
-                        MqDbTools_Interop.CMqSQLServer oSQLSvr = new MqDbTools_Interop.CMqSQLServer() as MqDbTools_Interop.CMqSQLServer;
+                        MqDbTools_Interop.CMqSQLServer oSQLSvr = new MqDbTools_Interop.CMqSQLServer();
                         var sSQLSvr = "";
                         var sSQL = "";
                         var bTrusted = true;

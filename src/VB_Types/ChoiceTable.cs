@@ -18,9 +18,8 @@ namespace VNDBUtils
         public int GetID(string sChoiceName)
         {
             MqEventLog.LogWarning("Is null m_oMqLookupValueCol:" + (m_oMqLookupValueCol == null));
-            string strName = sChoiceName;
             int iStartVal = 0;
-            return this.m_oMqLookupValueCol.GetFirstIDFromName(ref strName, ref iStartVal);
+            return this.m_oMqLookupValueCol.GetFirstIDFromName(ref sChoiceName, ref iStartVal);
         }
     }
 }
